@@ -129,7 +129,7 @@ namespace CN_AllInOne
                         // so both sides are compared without spaces.
                         string normKey = System.Text.RegularExpressions.Regex.Replace(kv.Key, @"\s+", "");
                         string escaped = System.Text.RegularExpressions.Regex.Escape(normKey);
-                        escaped = System.Text.RegularExpressions.Regex.Replace(escaped, @"\\\{\d+\\\}", "(.*?)");
+                        escaped = System.Text.RegularExpressions.Regex.Replace(escaped, @"\\\{\d+}", "(.*?)");
                         var rx = new System.Text.RegularExpressions.Regex("^" + escaped + "$",
                             System.Text.RegularExpressions.RegexOptions.IgnoreCase);
                         RegexTemplates.Add(new System.Collections.Generic.KeyValuePair<System.Text.RegularExpressions.Regex, string>(rx, kv.Value));
