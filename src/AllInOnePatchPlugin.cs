@@ -572,8 +572,8 @@ namespace CN_AllInOne
                 char c = s[i];
                 // Full-width ! and ? are mapped to ASCII and kept. All other punctuation and
                 // whitespace is dropped, so "Are you sure？ " gives "AREYOUSURE?".
-                if (c == '!' || (char)c == '！') { sb.Append('!'); continue; }
-                if (c == '?' || (char)c == '？') { sb.Append('?'); continue; }
+                if (c == '!' || c == '！') { sb.Append('!'); continue; }
+                if (c == '?' || c == '？') { sb.Append('?'); continue; }
                 if (char.IsLetterOrDigit(c)) sb.Append(char.ToUpperInvariant(c));
             }
             return sb.ToString();
