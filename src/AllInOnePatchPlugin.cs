@@ -430,7 +430,7 @@ namespace CN_AllInOne
                     // gets group k, whatever its number. Placeholders beyond varCount become
                     // empty. Each captured value is itself looked up, so a captured word can be
                     // translated too.
-                    string result = System.Text.RegularExpressions.Regex.Replace(tmpl, @"\{\d+\}", ph =>
+                    return System.Text.RegularExpressions.Regex.Replace(tmpl, @"\{\d+\}", ph =>
                     {
                         string val = gi <= varCount ? m.Groups[gi].Value : "";
                         gi++;
@@ -439,7 +439,6 @@ namespace CN_AllInOne
                         if (NormDict.TryGetValue(Norm(val), out tv)) return tv;
                         return val;
                     });
-                    return result;
                 }
             }
             catch { }
